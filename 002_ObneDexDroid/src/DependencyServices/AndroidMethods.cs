@@ -1,0 +1,15 @@
+using Android.App;
+using Android.OS;
+using ObneDex.Interfaces;
+
+namespace ObneDex.Droid.DependencyServices
+{
+    class AndroidMethods : IAndroidMethods
+    {
+        public void CloseApp()
+        {
+            // Ends the process at once, without running activity lifecycle callbacks.
+            Process.KillProcess(Process.MyPid());
+        }
+    }
+}
