@@ -3,6 +3,7 @@ namespace ObneDex.Views {
     using System.Collections.Generic;
     using Xamarin.Forms;
     using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
+    using NavigationPage = Xamarin.Forms.NavigationPage;
     using Xamarin.Forms.Xaml;
     
     

@@ -6,6 +6,8 @@ using ObneDex.Helper;
 using ObneDex.ServiceDeserializer;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
+using NavigationPage = Xamarin.Forms.NavigationPage;
+using Application = Xamarin.Forms.Application;
 using Xamarin.Forms.Xaml;
 
 namespace ObneDex.Views

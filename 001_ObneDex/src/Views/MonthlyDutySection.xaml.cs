@@ -1,5 +1,3 @@
-using ObneDex.BLL;
-using ObneDex.CustomEventHandler;
 using ObneDex.Helper;
 using ObneDex.ServiceDeserializer;
 using Newtonsoft.Json;

@@ -1,6 +1,5 @@
 using ObneDex.Helper;
 using ObneDex.ServiceDeserializer;
-using ObneDex.ServiceManagers;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,0 +1,7 @@
+namespace ObneDex.Interfaces
+{
+    public interface IAndroidMethods
+    {
+        void CloseApp();
+    }
+}

@@ -1,0 +1,8 @@
+namespace ObneDex.Interfaces
+{
+    public interface IAppVersionAndBuild
+    {
+        string GetVersionNumber();
+        string GetBuildNumber();
+    }
+}
