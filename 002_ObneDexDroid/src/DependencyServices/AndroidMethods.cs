@@ -2,6 +2,8 @@ using Android.App;
 using Android.OS;
 using ObneDex.Interfaces;
 
+[assembly: Xamarin.Forms.Dependency(typeof(ObneDex.Droid.DependencyServices.AndroidMethods))]
+
 namespace ObneDex.Droid.DependencyServices
 {
     class AndroidMethods : IAndroidMethods

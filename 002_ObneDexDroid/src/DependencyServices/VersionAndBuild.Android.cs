@@ -3,6 +3,8 @@ using ObneDex.Interfaces;
 using Android.Content;
 using Android.Content.PM;
 
+[assembly: Xamarin.Forms.Dependency(typeof(ObneDex.Droid.DependencyServices.VersionAndBuild_Android))]
+
 namespace ObneDex.Droid.DependencyServices
 {
     public class VersionAndBuild_Android : IAppVersionAndBuild
