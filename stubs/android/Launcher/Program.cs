@@ -216,12 +216,28 @@ static class Launcher
         }
     }
 
+    /// <summary>The file an Image or the app's IconView draws.</summary>
+    static string Source(View view)
+    {
+        var source = view is Image image ? (image.Source as FileImageSource)?.File : view.GetType().GetProperty("Source")?.GetValue(view) as string;
+        return string.IsNullOrEmpty(source) ? null : source;
+    }
+
+    /// <summary>An icon that takes taps itself, or is all there is of a tappable layout.</summary>
+    static bool IsTouchable(View icon)
+    {
+        return icon.GestureRecognizers.Count > 0
+            || icon.Parent is Layout<View> parent && parent.GestureRecognizers.Count > 0 && !parent.Children.OfType<Label>().Any();
+    }
+
+    static string Kind(Element element) => element is Label ? "Label" : element is Entry ? "Entry" : element.GetType().Name;
+
     static string Text(Label label) => label.Text ?? label.FormattedText?.ToString();
 
     static Element Find(string what, Func<Element, bool> kind, bool quiet = false)
     {
         var candidates = Visible().Where(v => kind(v.Element)).ToList();
-        var found = candidates.LastOrDefault(v => v.Name == what || Describe(v.Element)?.Trim() == what || (v.Element as Entry)?.Placeholder == what || (v.Element as SearchBar)?.Placeholder == what)
+        var found = candidates.LastOrDefault(v => v.Name == what || Describe(v.Element)?.Trim() == what || (v.Element as Entry)?.Placeholder == what || (v.Element as SearchBar)?.Placeholder == what || v.Element is View view && Source(view) == what && IsTouchable(view))
             .Element ?? candidates.LastOrDefault(v => Describe(v.Element)?.Contains(what) == true).Element;
         if (found == null && !quiet)
             Console.WriteLine("(not found: " + what + ")");
@@ -252,7 +268,7 @@ static class Launcher
         Console.WriteLine($"== {page.GetType().Name} =={(background == default ? "" : " background " + background.ToHex())}");
         foreach (var (element, name) in Visible())
         {
-            var tag = element.GetType().Name + (name == null ? "" : "[" + name + "]");
+            var tag = Kind(element) + (name == null ? "" : "[" + name + "]");
             switch (element)
             {
                 case Label label when !string.IsNullOrEmpty(Text(label)):
@@ -270,8 +286,8 @@ static class Launcher
                 case ImageButton imageButton:
                     Console.WriteLine($"{tag}: {(imageButton.Source as FileImageSource)?.File}");
                     break;
-                case Image image when image.GestureRecognizers.Count > 0:
-                    Console.WriteLine($"{tag}: {(image.Source as FileImageSource)?.File}");
+                case View icon when Source(icon) != null && IsTouchable(icon):
+                    Console.WriteLine($"{tag}: {Source(icon)}");
                     break;
                 case ActivityIndicator indicator when indicator.IsRunning:
                     Console.WriteLine($"{tag}: (loading)");
@@ -280,6 +296,7 @@ static class Launcher
         }
         foreach (var row in Rows())
             Console.WriteLine($"Row {row.Index}: {string.Join(" | ", row.Texts)}");
+        Console.WriteLine();
         Console.Out.Flush();
     }
 }
