@@ -88,6 +88,9 @@ namespace ObneDex.Tests
         public string Screen { get; private set; }
         public bool Closed { get; private set; }
 
+        /// <summary>The page on screen, from the screen's "== Page ==" line.</summary>
+        public string Page => Screen.Split('\n').FirstOrDefault(l => l.StartsWith("== "))?.Split(' ')[1];
+
         public Phone(Service service, string dataDir = null, bool dark = false, string link = null)
         {
             DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "obnedex-tests", Guid.NewGuid().ToString("N"));
@@ -132,7 +135,8 @@ namespace ObneDex.Tests
             {
                 string line;
                 while ((line = process.StandardOutput.ReadLine()) != null && line.Length > 0)
-                    screen.AppendLine(line);
+                    if (!line.StartsWith("> "))
+                        screen.AppendLine(line);
                 Closed = line == null;
             });
             if (!read.Wait(TimeSpan.FromSeconds(90)))
