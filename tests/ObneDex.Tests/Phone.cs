@@ -63,8 +63,19 @@ namespace ObneDex.Tests
         /// <summary>The last verification code the service "mailed" to the address.</summary>
         public string MailedCode(string email)
         {
-            lock (output)
-                return output.Last(l => l.StartsWith($"MAIL to {email}: ")).Split(": ")[1];
+            for (var deadline = DateTime.UtcNow.AddSeconds(10); ; Thread.Sleep(100))
+                lock (output)
+                {
+                    var mail = output.LastOrDefault(l => l.StartsWith($"MAIL to {email}: "));
+                    if (mail != null || DateTime.UtcNow > deadline)
+                        return mail?.Split(": ")[1];
+                }
+        }
+
+        /// <summary>How many codes the service has "mailed" so far.</summary>
+        public int Mails
+        {
+            get { lock (output) return output.Count(l => l.StartsWith("MAIL to ")); }
         }
 
         public void Dispose()
@@ -81,6 +92,8 @@ namespace ObneDex.Tests
         public const string AdminPassword = "Admin#2026";
         public const string Amy = "amy.adams@pilot-earnings.example";
         public const string PilotPassword = "Pilot#2026";
+        public const string Brian = "brian.adamson@pilot-earnings.example";
+        public const string Carter = "brian.carter@pilot-earnings.example";
 
         readonly Process process;
 

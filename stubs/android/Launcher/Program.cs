@@ -232,7 +232,8 @@ static class Launcher
 
     static string Kind(Element element) => element is Label ? "Label" : element is Entry ? "Entry" : element.GetType().Name;
 
-    static string Text(Label label) => label.Text ?? label.FormattedText?.ToString();
+    /// <summary>A label's text on one line of the screen.</summary>
+    static string Text(Label label) => (label.Text ?? label.FormattedText?.ToString())?.Replace("\r\n", " / ").Replace("\n", " / ");
 
     static Element Find(string what, Func<Element, bool> kind, bool quiet = false)
     {
