@@ -61,7 +61,7 @@ namespace ObneDex.Views
                     lineBelowSubItems.IsVisible = true;
                 }
 
-                StyleHelper.SetTextAndStyle(title, bodyItem.title);
+                StyleHelper.SetTextAndStyle(title, bodyItem.title?.FirstOrDefault());
 
                 // Third title is handled before the second so RemoveAt(2) still points at
                 // thirdTitle; removing index 1 first would shift thirdTitle down and RemoveAt(2)
@@ -196,7 +196,7 @@ namespace ObneDex.Views
                     lineBelowSubItems.IsVisible = true;
                 }
 
-                StyleHelper.SetTextAndStyle(title, bodyItem.title);
+                StyleHelper.SetTextAndStyle(title, bodyItem.title?.FirstOrDefault());
 
                 if (bodyItem.title?.Count > 2 && !String.IsNullOrEmpty(bodyItem.title[2].text))
                 {
