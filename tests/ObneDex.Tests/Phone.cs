@@ -165,4 +165,30 @@ namespace ObneDex.Tests
                 process.Kill(true);
         }
     }
+
+    /// <summary>
+    /// The app started in this process the way the phone starts it (SplashActivity on the device
+    /// stand-in), for the tests that reach into its views; the user is logged in as Amy.
+    /// </summary>
+    public static class InProcess
+    {
+        static readonly Lazy<bool> started = new Lazy<bool>(() =>
+        {
+            using (var phone = Phone.LoggedIn(Service.Shared, Phone.Amy))
+                Android.App.Phone.DataDir = phone.DataDir;
+            Environment.SetEnvironmentVariable("OBNEDEX_SERVICE_URL", Service.Shared.Url);
+            Android.App.Phone.Start(typeof(ObneDex.Droid.SplashActivity), new Android.Content.Intent());
+            Run(() => { });
+            return true;
+        });
+
+        public static void Start() => _ = started.Value;
+
+        /// <summary>Runs the action on the app's main thread and waits until the app is idle.</summary>
+        public static void Run(Action action)
+        {
+            Android.App.MainThread.Instance.Post(_ => action(), null);
+            Android.App.MainThread.Instance.RunUntilIdle(TimeSpan.FromSeconds(30));
+        }
+    }
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using ObneDex.ServiceDeserializer;
 using ObneDex.Views;
 using Xamarin.Forms;
@@ -9,12 +8,12 @@ using Style = ObneDex.ServiceDeserializer.Style;
 namespace ObneDex.Tests
 {
     /// <summary>The service's text styles as the pay pages' views draw them.</summary>
+    [Collection("In process")]
     public class StyleTests
     {
-        static StyleTests()
+        public StyleTests()
         {
-            Android.App.Phone.DataDir = Path.Combine(Path.GetTempPath(), "obnedex-tests", "views");
-            Forms.Init(new Android.App.Activity(), null);
+            InProcess.Start();
         }
 
         static LabelText Styled(string text, Style style) => new LabelText { text = text, style = new List<Style> { style } };

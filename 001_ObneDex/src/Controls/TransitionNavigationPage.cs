@@ -24,7 +24,7 @@ namespace ObneDex.Controls
     public class TransitionNavigationPage : NavigationPage
     {
         public static readonly BindableProperty TransitionTypeProperty =
-            BindableProperty.Create(nameof(TransitionType), typeof(TransitionType), typeof(TransitionNavigationPage), TransitionType.Default);
+            BindableProperty.Create(nameof(TransitionType), typeof(TransitionType), typeof(TransitionNavigationPage), TransitionType.None);
 
         public TransitionType TransitionType
         {

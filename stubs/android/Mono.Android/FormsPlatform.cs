@@ -233,7 +233,7 @@ namespace Xamarin.Forms.Platform.Android.AppCompat
             var transaction = new FragmentTransaction();
             SetupPageTransition(transaction, isPush);
             var animations = transaction.CustomAnimations == null ? "none" : string.Join(",", transaction.CustomAnimations);
-            Console.WriteLine($"TRANSITION {(isPush ? "push" : "pop")} {page.GetType().Name}: {animations}");
+            Console.WriteLine($"TRANSITION {(isPush ? "push" : "pop")} {page.GetType().Name} by {GetType().Name}: {animations}");
             Forms.ShowPages();
         }
     }
