@@ -95,6 +95,9 @@ namespace ObneDex.Tests
         public const string Brian = "brian.adamson@pilot-earnings.example";
         public const string Carter = "brian.carter@pilot-earnings.example";
 
+        /// <summary>This test run's phones' storage, removed when the run ends.</summary>
+        static readonly string runDir = CreateRunDir();
+
         readonly Process process;
 
         public string DataDir { get; }
@@ -106,7 +109,7 @@ namespace ObneDex.Tests
 
         public Phone(Service service, string dataDir = null, bool dark = false, string link = null)
         {
-            DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "obnedex-tests", Guid.NewGuid().ToString("N"));
+            DataDir = dataDir ?? Path.Combine(runDir, Guid.NewGuid().ToString("N"));
             var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false, StandardOutputEncoding = Encoding.UTF8 };
             start.ArgumentList.Add(Paths.Of("Launcher"));
             start.ArgumentList.Add("--data");
@@ -121,6 +124,13 @@ namespace ObneDex.Tests
             start.Environment["OBNEDEX_SERVICE_URL"] = service.Url;
             process = Process.Start(start);
             Screen = ReadScreen();
+        }
+
+        static string CreateRunDir()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "obnedex-tests", Guid.NewGuid().ToString("N"));
+            AppDomain.CurrentDomain.ProcessExit += (sender, e) => { if (Directory.Exists(dir)) Directory.Delete(dir, true); };
+            return dir;
         }
 
         /// <summary>Logs in from the login page.</summary>
