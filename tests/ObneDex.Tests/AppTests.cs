@@ -40,8 +40,11 @@ namespace ObneDex.Tests
             Console.SetOut(screen);
             try
             {
-                navigationPage.PushAsync(new ContentPage()).Wait();
-                navigationPage.PopAsync().Wait();
+                InProcess.Run(async () =>
+                {
+                    await navigationPage.PushAsync(new ContentPage());
+                    await navigationPage.PopAsync();
+                });
             }
             finally
             {

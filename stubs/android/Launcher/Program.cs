@@ -3,7 +3,6 @@
 //   screen | type NAME TEXT | tap TEXT-OR-NAME | swipe NAME | back | link URL | quit
 // Options: --data DIR (the phone's storage), --dark (OS dark theme), --link URL (started from a link).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
