@@ -16,20 +16,7 @@ namespace ObneDex.Helper
         public static void SetTextAndStyle(this Label label, LabelText labelText)
         {
             label.Text = labelText?.text ?? string.Empty;
-            foreach (var style in labelText?.style ?? new List<Style>())
-            {
-                if (!string.IsNullOrEmpty(style.color))
-                    label.TextColor = ToColor(style.color);
-                if (!string.IsNullOrEmpty(style.backgroundcolor))
-                    label.BackgroundColor = ToColor(style.backgroundcolor);
-                if (!string.IsNullOrEmpty(style.size))
-                    label.FontSize = double.Parse(style.size, CultureInfo.InvariantCulture);
-                if (!string.IsNullOrEmpty(style.font))
-                    label.FontFamily = style.font;
-                label.FontAttributes |= IsSet(style.bold) ? FontAttributes.Bold : FontAttributes.None;
-                label.TextDecorations |= GetDecorations(style);
-                SetTextAlign(label, style.textalign);
-            }
+            ApplyStyles(label, VisualElement.BackgroundColorProperty, label, labelText?.style);
         }
 
         /// <summary>
@@ -47,23 +34,33 @@ namespace ObneDex.Helper
             foreach (var labelText in labelTexts)
             {
                 var span = new Span { Text = labelText?.text };
-                foreach (var style in labelText?.style ?? new List<Style>())
-                {
-                    if (!string.IsNullOrEmpty(style.color))
-                        span.TextColor = ToColor(style.color);
-                    if (!string.IsNullOrEmpty(style.backgroundcolor))
-                        span.BackgroundColor = ToColor(style.backgroundcolor);
-                    if (!string.IsNullOrEmpty(style.size))
-                        span.FontSize = double.Parse(style.size, CultureInfo.InvariantCulture);
-                    if (!string.IsNullOrEmpty(style.font))
-                        span.FontFamily = style.font;
-                    span.FontAttributes |= IsSet(style.bold) ? FontAttributes.Bold : FontAttributes.None;
-                    span.TextDecorations |= GetDecorations(style);
-                    SetTextAlign(label, style.textalign);
-                }
+                ApplyStyles(span, Span.BackgroundColorProperty, label, labelText?.style);
                 formattedString.Spans.Add(span);
             }
             label.FormattedText = formattedString;
+        }
+
+        /// <summary>
+        /// Label and Span share their text, font and decoration properties; the background is each
+        /// one's own, and the text alignment is the label's.
+        /// </summary>
+        static void ApplyStyles(BindableObject target, BindableProperty backgroundColorProperty, Label label, List<Style> styles)
+        {
+            foreach (var style in styles ?? new List<Style>())
+            {
+                if (!string.IsNullOrEmpty(style.color))
+                    target.SetValue(Label.TextColorProperty, ToColor(style.color));
+                if (!string.IsNullOrEmpty(style.backgroundcolor))
+                    target.SetValue(backgroundColorProperty, ToColor(style.backgroundcolor));
+                if (!string.IsNullOrEmpty(style.size))
+                    target.SetValue(Label.FontSizeProperty, double.Parse(style.size, CultureInfo.InvariantCulture));
+                if (!string.IsNullOrEmpty(style.font))
+                    target.SetValue(Label.FontFamilyProperty, style.font);
+                if (IsSet(style.bold))
+                    target.SetValue(Label.FontAttributesProperty, (FontAttributes)target.GetValue(Label.FontAttributesProperty) | FontAttributes.Bold);
+                target.SetValue(Label.TextDecorationsProperty, (TextDecorations)target.GetValue(Label.TextDecorationsProperty) | GetDecorations(style));
+                SetTextAlign(label, style.textalign);
+            }
         }
 
         static Color ToColor(string color)

@@ -41,18 +41,13 @@ namespace Android.App
     public class Activity : Context
     {
         public Intent Intent { get; set; }
-        public bool IsFinishing { get; private set; }
 
         protected virtual void OnCreate(Bundle savedInstanceState) { }
         protected virtual void OnNewIntent(Intent intent) { }
         public virtual void OnBackPressed() => Finish();
 
         public void StartActivity(Type type) => Phone.Start(type, new Intent());
-        public void Finish()
-        {
-            IsFinishing = true;
-            Phone.Finished(this);
-        }
+        public void Finish() => Phone.Finished(this);
 
         internal void PerformCreate(Intent intent)
         {
@@ -127,7 +122,6 @@ namespace Android.Content.PM
 
     public class PackageInfo
     {
-        public string PackageName { get; set; }
         public string VersionName { get; set; }
         public int VersionCode { get; set; }
     }
@@ -146,7 +140,6 @@ namespace Android.Content.PM
                 throw new InvalidOperationException("NameNotFoundException: " + packageName);
             return new PackageInfo
             {
-                PackageName = packageName,
                 VersionName = manifest.Attribute(android + "versionName")?.Value,
                 VersionCode = int.Parse(manifest.Attribute(android + "versionCode")?.Value ?? "0")
             };

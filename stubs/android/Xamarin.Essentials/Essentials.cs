@@ -11,11 +11,9 @@ namespace Xamarin.Essentials
 {
     public static class Platform
     {
-        public static Activity CurrentActivity { get; private set; }
-
+        /// <summary>Nothing to set up: SecureStorage finds its folder through Application.Context.</summary>
         public static void Init(Activity activity, Bundle bundle)
         {
-            CurrentActivity = activity;
         }
     }
 
