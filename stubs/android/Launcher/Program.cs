@@ -261,7 +261,7 @@ static class Launcher
         var page = CurrentPage();
         if (page == null)
         {
-            Console.WriteLine("== (no page) ==");
+            Console.WriteLine("== (no page) ==\n");
             return;
         }
         var background = Visible().Select(v => v.Element).OfType<VisualElement>().Select(v => v.BackgroundColor).FirstOrDefault(c => c != Color.Default);
