@@ -51,7 +51,7 @@ namespace ObneDex.Tests
                 Console.SetOut(console);
             }
 
-            Assert.Contains("TRANSITION push ContentPage by TransitionNavigationPageRenderer: 2130772010,2130772011,2130772009,2130772010", screen.ToString());
+            Assert.Contains("TRANSITION push ContentPage by TransitionNavigationPageRenderer: 2130772010,2130772011,2130772011,2130772010", screen.ToString());
             Assert.Contains("TRANSITION pop ContentPage by TransitionNavigationPageRenderer: 2130772010,2130772011,2130772011,2130772010", screen.ToString());
         }
     }

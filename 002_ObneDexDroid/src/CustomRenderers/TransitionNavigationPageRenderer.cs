@@ -55,7 +55,7 @@ namespace ObneDex.Droid.CustomRenderers
                 case TransitionType.Cover:
                     if (isPush)
                     {
-                        transaction.SetCustomAnimations(2130772010, 2130772011, 2130772009, 2130772010);
+                        transaction.SetCustomAnimations(2130772010, 2130772011, 2130772011, 2130772010);
                     }
                     else
                     {
