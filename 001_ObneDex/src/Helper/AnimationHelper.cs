@@ -28,11 +28,12 @@ namespace ObneDex.Helper
                1, 0, Easing.Linear, () => _animOpacity = null);
 
 
-            // Fresh Guid names keep these commits from cancelling other running animations on the
-            // view. A 10 ms rate over 1000 ms gives about 100 steps. IsVisible goes false only
-            // when the height animation ends.
-            _animation.Commit(stackLayout, Guid.NewGuid().ToString(), 10, 1000, Easing.Linear, (v, c) => stackLayout.IsVisible = false);
-            _animOpacity.Commit(stackLayout, Guid.NewGuid().ToString(), 10, 1000, Easing.Linear, (v, c) => { });
+            // The same names in Show and Hide let each cancel the other's running animations on
+            // the panel, so a Show cancels this Hide and then makes the panel visible. A 10 ms rate
+            // over 1000 ms gives about 100 steps. IsVisible goes false when the height animation
+            // ends.
+            _animation.Commit(stackLayout, "HeightRequest", 10, 1000, Easing.Linear, (v, c) => stackLayout.IsVisible = false);
+            _animOpacity.Commit(stackLayout, "Opacity", 10, 1000, Easing.Linear, (v, c) => { });
         }
 
         /// <summary>
@@ -56,7 +57,7 @@ namespace ObneDex.Helper
                stackLayout.Opacity = d,
                0, 1, Easing.Linear, () => _animOpacity = null);
 
-            _animation.Commit(stackLayout, Guid.NewGuid().ToString(), 16, 1000, Easing.Linear,
+            _animation.Commit(stackLayout, "HeightRequest", 16, 1000, Easing.Linear,
                 (arg1, arg2) =>
                 {
                     if (scrollView != null)
@@ -65,7 +66,7 @@ namespace ObneDex.Helper
                     }
                 });
 
-            _animOpacity.Commit(stackLayout, Guid.NewGuid().ToString(), 16, 1000, Easing.Linear, (arg1, arg2) => { });
+            _animOpacity.Commit(stackLayout, "Opacity", 16, 1000, Easing.Linear, (arg1, arg2) => { });
             // Made visible at once so the growth shows. Hide clears this only when it finishes.
             stackLayout.IsVisible = true;
         }
@@ -83,8 +84,8 @@ namespace ObneDex.Helper
                1, 0, Easing.Linear, () => _animOpacity = null);
 
 
-            _animation.Commit(stackLayout, Guid.NewGuid().ToString(), 10, 1000, Easing.Linear, (v, c) => stackLayout.IsVisible = false);
-            _animOpacity.Commit(stackLayout, Guid.NewGuid().ToString(), 10, 1000, Easing.Linear, (v, c) => { });
+            _animation.Commit(stackLayout, "HeightRequest", 10, 1000, Easing.Linear, (v, c) => stackLayout.IsVisible = false);
+            _animOpacity.Commit(stackLayout, "Opacity", 10, 1000, Easing.Linear, (v, c) => { });
         }
 
         /// <summary>
@@ -104,8 +105,8 @@ namespace ObneDex.Helper
                stackLayout.Opacity = d,
                0, 1, Easing.Linear, () => _animOpacity = null);
 
-            _animation.Commit(stackLayout, Guid.NewGuid().ToString(), 16, 1000, Easing.Linear, (arg1, arg2) => { });
-            _animOpacity.Commit(stackLayout, Guid.NewGuid().ToString(), 16, 1000, Easing.Linear, (arg1, arg2) => { });
+            _animation.Commit(stackLayout, "HeightRequest", 16, 1000, Easing.Linear, (arg1, arg2) => { });
+            _animOpacity.Commit(stackLayout, "Opacity", 16, 1000, Easing.Linear, (arg1, arg2) => { });
             stackLayout.IsVisible = true;
         }
     }

@@ -334,13 +334,15 @@ namespace ObneDex.Views
         }
 
         /// <summary>
-        /// Walks up Parent links until one is a TransitionNavigationPage; if none exists, reaching
-        /// a null parent throws a NullReferenceException instead of returning null.
+        /// Walks up Parent links until one is a TransitionNavigationPage; if none exists, the walk
+        /// reaches a null parent and returns null.
         /// </summary>
         private Element getTransitionNavigationPage(Element currentObj)
         {
             try
             {
+                if (currentObj?.Parent == null)
+                    return null;
                 if (currentObj.Parent is TransitionNavigationPage)
                 {
                     return currentObj.Parent;
