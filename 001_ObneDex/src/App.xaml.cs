@@ -69,7 +69,10 @@ namespace ObneDex
                 }
             }
             catch (Exception ex)
-            { }
+            {
+                // A stored login that can't be restored, or a start page that fails, leads to login.
+                MainPage = new TransitionNavigationPage(new NewLoginPage());
+            }
         }
         protected override void OnStart()
         {
@@ -104,9 +107,19 @@ namespace ObneDex
 
             if (mergedDictionaries != null)
             {
-                // Cleared first so that only the service-supplied colours stay merged.
-                mergedDictionaries.Clear();
-                mergedDictionaries.Add(await GetThemeResources(osLightAppTheme));
+                try
+                {
+                    // Fetched before the clear, so that a failed fetch leaves the dictionaries as
+                    // they were; then only the service-supplied colours stay merged.
+                    var themeResources = await GetThemeResources(osLightAppTheme);
+                    mergedDictionaries.Clear();
+                    mergedDictionaries.Add(themeResources);
+                }
+                catch (Exception)
+                {
+                    // Without the service the colours stay as they were; the pages' own calls
+                    // then show the error.
+                }
             }
         }
 

@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.Serialization;
 using Xunit;
 
 namespace ObneDex.Tests
@@ -88,6 +91,26 @@ namespace ObneDex.Tests
 
             Assert.Equal("SelectMonth", again.Page);
             Assert.Contains("Label[monthName]: December 2026", again.Screen);
+        }
+
+        [Fact]
+        public void AStoredLoginWithoutItsPilotLeadsToLogin()
+        {
+            string dataDir;
+            using (var phone = Phone.LoggedIn(Service.Shared, Phone.Amy))
+                dataDir = phone.DataDir;
+            var store = Path.Combine(dataDir, "PropertyStore.forms");
+            var serializer = new DataContractSerializer(typeof(Dictionary<string, object>));
+            Dictionary<string, object> properties;
+            using (var stream = File.OpenRead(store))
+                properties = (Dictionary<string, object>)serializer.ReadObject(stream);
+            properties.Remove("pilotId");
+            using (var stream = File.Create(store))
+                serializer.WriteObject(stream, properties);
+
+            using var again = new Phone(Service.Shared, dataDir);
+
+            Assert.Equal("NewLoginPage", again.Page);
         }
 
         [Fact]

@@ -70,6 +70,19 @@ namespace ObneDex.Tests
         }
 
         [Fact]
+        public void AFailedServiceCallIsShownAndTheSpinnerStops()
+        {
+            using var service = new Service();
+            using var phone = AtForgotPassword(service);
+            service.Dispose();
+
+            phone.Do("type txtVerifyCode 123456");
+            Assert.Contains("Label[lblDescription]: Connection refused", phone.Do("tap Verify code"));
+            Assert.Contains("Label[lblDescription]: Connection refused", phone.Do("tap Send new code"));
+            Assert.DoesNotContain("(loading)", phone.Screen);
+        }
+
+        [Fact]
         public void CancelReturnsToLogin()
         {
             using var phone = new Phone(Service.Shared);
@@ -146,6 +159,26 @@ namespace ObneDex.Tests
             phone.Do("type txtPassword Union#11");
             phone.Do("tap Submit");
             Assert.Equal("SelectMonth", phone.Page);
+        }
+
+        [Fact]
+        public void AFailedCallIsHandledAsAnUnreadableReply()
+        {
+            using var service = new Service();
+            using var phone = AtPasswordPage(service, Phone.Amy, "Change Union Password");
+            service.Dispose();
+
+            phone.Do("type txtPassword Union#11");
+            Assert.Contains("Label[TextError]: ! We were unable to access the union site", phone.Do("tap Submit"));
+            phone.Do("tap backImage");
+            phone.Do("tap Change Company Password");
+            phone.Do("type txtPassword Company#11");
+            Assert.Contains("Label[TextError]: ! We were unable to access the company site", phone.Do("tap Submit"));
+            phone.Do("tap backImage");
+            phone.Do("tap Change DECs Password");
+            phone.Do("type txtPassword Decs#11");
+            phone.Do("tap Submit");
+            Assert.Equal("ChangeCompanyPassword", phone.Page);
         }
 
         [Fact]

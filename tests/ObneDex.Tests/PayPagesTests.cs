@@ -69,6 +69,38 @@ namespace ObneDex.Tests
         }
 
         [Fact]
+        public void ANoticeWithoutALinkTitleShowsWithoutItsButton()
+        {
+            using var phone = Phone.LoggedIn(Service.Shared, "owen.office@pilot-earnings.example", Phone.AdminPassword);
+
+            phone.Do("tap Adams, Amy");
+            Assert.Contains("Label[lblSubHeader]: The 2027 contract rates are in", phone.Screen);
+            Assert.DoesNotContain("btnSubscribe", phone.Screen);
+
+            Assert.Contains("Label[title]: SEQ 501 DEN-ORD", phone.Do("swipe stackSubscription"));
+        }
+
+        [Fact]
+        public void WhenTheServiceStopsThePagesShowTheErrorAndStopLoading()
+        {
+            using var service = new Service();
+            string dataDir;
+            using (var phone = Phone.LoggedIn(service, Phone.Admin, Phone.AdminPassword))
+            {
+                service.Dispose();
+                phone.Do("tap Adams, Amy");
+                Assert.Contains("ALERT Error: Connection refused", phone.Screen);
+                Assert.DoesNotContain("(loading)", phone.Screen);
+                dataDir = phone.DataDir;
+            }
+
+            using var again = new Phone(service, dataDir);
+            Assert.Equal("SelectPilot", again.Page);
+            Assert.Contains("ALERT Error: Connection refused", again.Screen);
+            Assert.DoesNotContain("(loading)", again.Screen);
+        }
+
+        [Fact]
         public void ANoticesButtonOpensThePasswordPageItsLinkNames()
         {
             using var phone = Phone.LoggedIn(Service.Shared, Phone.Brian);
@@ -93,6 +125,7 @@ namespace ObneDex.Tests
 
             Assert.DoesNotContain("Dec 10 DEN-LAX", phone.Screen);
             Assert.Contains("Label[baseSectionTitle]: Dec 10 DEN-LAX", phone.Do("tap Duty periods"));
+            Assert.Contains("Label[baseSectionTitle]: Dec 11 LAX-DEN\nLabel[subTitle]: Report 14:00", phone.Screen.Replace("\r", ""));
             Assert.DoesNotContain("Dec 10 DEN-LAX", phone.Do("tap Duty periods"));
         }
 
@@ -173,6 +206,18 @@ namespace ObneDex.Tests
             phone.Do("tap Paycheck");
             Assert.Contains("Label[title]: Gross pay", phone.Screen);
             Assert.DoesNotContain("Dec 15 DEN-SFO", phone.Screen);
+        }
+
+        [Fact]
+        public void AFailedTabLoadLeavesTheTabsWorking()
+        {
+            using var phone = Phone.LoggedIn(Service.Shared, Phone.Carter);
+            phone.Do("tap SEQ 830 DEN-ATL");
+
+            Assert.Contains("ALERT Error: 404 Not Found", phone.Do("tap Summary"));
+            Assert.DoesNotContain("(loading)", phone.Screen);
+
+            Assert.Contains("Label[title]: Dec 15 DEN-SFO", phone.Do("tap Schedule"));
         }
 
         [Fact]

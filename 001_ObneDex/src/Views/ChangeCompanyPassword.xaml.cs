@@ -70,7 +70,15 @@ namespace ObneDex.Views
 
             // Both passwords are URL-encoded because they are passed as request values;
             // descPassword is null when the parameterless constructor was used.
-            List<ChangeCompanyPasswordDesc> response = await ServiceHelper.CallService<List<ChangeCompanyPasswordDesc>>(ServiceConstants.ChangeCompanyPassword, pilotId, System.Web.HttpUtility.UrlEncode(txtPassword.Text), System.Web.HttpUtility.UrlEncode(descPassword));
+            List<ChangeCompanyPasswordDesc> response = null;
+            try
+            {
+                response = await ServiceHelper.CallService<List<ChangeCompanyPasswordDesc>>(ServiceConstants.ChangeCompanyPassword, pilotId, System.Web.HttpUtility.UrlEncode(txtPassword.Text), System.Web.HttpUtility.UrlEncode(descPassword));
+            }
+            catch (Exception)
+            {
+                // A failed call leaves no reply, which is handled as an unreadable one below.
+            }
 
             // A null response, an empty list or a null AccountStatus all fall into this branch
             // through "?? true", so any unreadable reply is shown as a rejected company password.

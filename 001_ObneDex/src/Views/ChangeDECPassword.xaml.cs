@@ -73,7 +73,15 @@ namespace ObneDex.Views
             var isAdmin = Convert.ToString(Application.Current.Properties["isAdmin"]);
             // Both passwords are URL-encoded because they are passed as arguments into the service
             // call.
-            var allDecDetails = await ServiceHelper.CallService<List<ChangeCompanyPasswordDesc>>(ServiceConstants.ChangeCompanyPassword, pilotId, HttpUtility.UrlEncode(companyPassword), HttpUtility.UrlEncode(txtPassword.Text));
+            List<ChangeCompanyPasswordDesc> allDecDetails = null;
+            try
+            {
+                allDecDetails = await ServiceHelper.CallService<List<ChangeCompanyPasswordDesc>>(ServiceConstants.ChangeCompanyPassword, pilotId, HttpUtility.UrlEncode(companyPassword), HttpUtility.UrlEncode(txtPassword.Text));
+            }
+            catch (Exception)
+            {
+                // A failed call leaves no reply, which is handled as a service failure below.
+            }
             // A null list, empty list or null status makes "?? true" pick this branch, so any
             // service failure is treated as a bad company password.
             if (allDecDetails?.FirstOrDefault()?.AccountStatus?.Equals("invalidCompanyPassword") ?? true)

@@ -67,7 +67,15 @@ namespace ObneDex.Views
 
             // The password is URL-encoded because it travels as a service parameter; characters
             // such as & or / would otherwise break the request.
-            var changePasswordResponse = await ServiceHelper.CallService<List<ChangeUnionPasswordDesc>>(ServiceConstants.ChangeUnionPassword, new[] { pilotId, System.Web.HttpUtility.UrlEncode(txtPassword.Text) });
+            List<ChangeUnionPasswordDesc> changePasswordResponse = null;
+            try
+            {
+                changePasswordResponse = await ServiceHelper.CallService<List<ChangeUnionPasswordDesc>>(ServiceConstants.ChangeUnionPassword, new[] { pilotId, System.Web.HttpUtility.UrlEncode(txtPassword.Text) });
+            }
+            catch (Exception)
+            {
+                // A failed call leaves no reply, which counts as rejection below.
+            }
 
             // A null response, an empty list or a missing status all count as rejection through
             // the ?? true, so only a status other than "invalidUnionPassword" opens the month

@@ -72,7 +72,7 @@ namespace ObneDex.Views
                 // If no message comes back or its appAccess is null, the month figures load
                 // straight away; otherwise the notice is shown and the figures wait until it is
                 // swiped away.
-                if(pilotMarketingMessage.FirstOrDefault() == null || pilotMarketingMessage.FirstOrDefault().appAccess == null)
+                if(pilotMarketingMessage?.FirstOrDefault() == null || pilotMarketingMessage.FirstOrDefault().appAccess == null)
                 {
                     
                    await LoadMonthData(url);
@@ -81,12 +81,14 @@ namespace ObneDex.Views
                 {
                     ShowSubscriptionDetails(pilotMarketingMessage.FirstOrDefault());
                 }
-                // The loader is hidden on both paths, but an exception thrown earlier skips this
-                // call and is swallowed below, so the spinner stays on screen.
+                // The loader is hidden on both paths; a failed call hides it below and shows the
+                // error.
                 HideLoader();
             }
             catch (Exception ex)
             {
+                HideLoader();
+                DisplayErrorMessage(ex);
             } 
         }
 
@@ -119,9 +121,8 @@ namespace ObneDex.Views
                 // The button's BindingContext carries the link, which is either a password-page
                 // key or a URI; BtnSubscribe_Clicked reads it back.
                 btnSubscribe.BindingContext = pilotMarketingMessage.messageLink;
-                // Throws when linkTitle is null, and the catch then shows the error before
-                // ShowSubscriptionMessage runs, so the notice never appears.
-                if (pilotMarketingMessage.linkTitle.Equals("N/A"))
+                // A missing link title hides the button, as "N/A" does.
+                if (pilotMarketingMessage.linkTitle?.Equals("N/A") ?? true)
                     btnSubscribe.IsVisible = false;
                 // With appAccess false the swipe gesture is removed and the swipe hint hidden, so
                 // the notice cannot be dismissed and the month data is never loaded from this

@@ -54,8 +54,8 @@ namespace ObneDex.Views
         {
             try
             {
-                // The loader is shown before the service call and hidden only after LoadData
-                // succeeds.
+                // The loader is shown before the service call and hidden after LoadData, or in the
+                // catch when the call fails.
                 ShowLoader();
                 GetFlight data = null;
                data = await ServiceHelper.CallService<GetFlight>(ServiceConstants.PilotList);
@@ -63,9 +63,10 @@ namespace ObneDex.Views
                 LoadData(data);
                 HideLoader();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                HideLoader();
+                DisplayErrorMessage(ex);
             }
 
         }

@@ -106,12 +106,12 @@ namespace ObneDex.Views
                 // the generic error alert.
                 LoadData(GetFlightData);
 
-                // HideLoader runs only on success; if the call or LoadData throws into the catch
-                // below, the spinner stays on the page.
+                // Hidden here on success, and in the catch below when the call or LoadData throws.
                 HideLoader();
             }
             catch (Exception ex)
             {
+                HideLoader();
                 // The alert shows the raw exception message to the user.
                 await DisplayAlert("Error", ex.Message, "OK");
             }
@@ -131,6 +131,7 @@ namespace ObneDex.Views
             }
             catch (Exception ex)
             {
+                HideLoader();
                 await DisplayAlert("Error", ex.Message, "OK");
             }
         }

@@ -85,11 +85,18 @@ namespace ObneDex.Views
                 GetFlightWithTab data = null;
                 if (PageType.SummaryItems == type)
                     data = await ServiceHelper.CallService<GetFlightWithTab>(SummaryItems, new string[] { seqLegID, month });
+                if (data == null)
+                {
+                    HideLoader();
+                    await DisplayAlert("Error", "Something went wrong. Please contact your Administrator!", "OK");
+                    return;
+                }
                 LoadSchedulePageData(data);
                 HideLoader();
             }
             catch (Exception ex)
             {
+                HideLoader();
                 await DisplayAlert("Error", ex.Message, "OK");
             }
         }
@@ -108,6 +115,7 @@ namespace ObneDex.Views
             }
             catch (Exception ex)
             {
+                HideLoader();
                 await DisplayAlert("Error", ex.Message, "OK");
             }
         }
@@ -161,6 +169,7 @@ namespace ObneDex.Views
             }
             catch (Exception ex)
             {
+                HideLoader();
                 await DisplayAlert("Error", ex.Message, "OK");
             }
         }
@@ -254,17 +263,21 @@ namespace ObneDex.Views
                 var data = await ServiceHelper.CallService<GetFlightWithTab>(lblLinkSchedule.Text);
                 if (data == null)
                 {
+                    HideLoader();
+                    hasClicked = false;
                     await DisplayAlert("Error", "Something went wrong. Please contact your Administrator!", "OK");
                     return;
                 }
                 LoadSchedulePageData(data);
                 HideLoader();
-                // Reset only once the content is rendered, so the tab guard stays closed while a
-                // load is in flight.
+                // Reset only once the content is rendered or the load has failed, so the tab guard
+                // stays closed while a load is in flight.
                 hasClicked = false;//reseting button click
             }
             catch (Exception ex)
             {
+                HideLoader();
+                hasClicked = false;
                 await DisplayAlert("Error", ex.Message, "OK");
             }
         }
@@ -332,6 +345,8 @@ namespace ObneDex.Views
                 var data = await ServiceHelper.CallService<GetFlight>(lblLinkSummary.Text);
                 if (data == null)
                 {
+                    HideLoader();
+                    hasClicked = false;
                     await DisplayAlert("Error", "Something went wrong. Please contact your Administrator!", "OK");
                     return;
                 }
@@ -358,6 +373,8 @@ namespace ObneDex.Views
             }
             catch (Exception ex)
             {
+                HideLoader();
+                hasClicked = false;
                 await DisplayAlert("Error", ex.Message, "OK");
             }
         }
@@ -374,6 +391,8 @@ namespace ObneDex.Views
                 var data = await ServiceHelper.CallService<GetFlight>(lblLinkPilotPayCheck.Text);
                 if (data == null)
                 {
+                    HideLoader();
+                    hasClicked = false;
                     await DisplayAlert("Error", "Something went wrong. Please contact your Administrator!", "OK");
                     return;
                 }
@@ -383,6 +402,8 @@ namespace ObneDex.Views
             }
             catch (Exception ex)
             {
+                HideLoader();
+                hasClicked = false;
                 await DisplayAlert("Error", ex.Message, "OK");
             }
         }

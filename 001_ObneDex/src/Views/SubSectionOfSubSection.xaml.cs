@@ -118,8 +118,9 @@ namespace ObneDex.Views
                             else
                                 thirdTitle.Text = splited[0];
 
+                            // Removed by name, since removing index 0 above leaves only two children.
                             if (String.IsNullOrEmpty(splited[1]))
-                                this.stkTitle3.Children.RemoveAt(2);
+                                this.stkTitle3.Children.Remove(thirdTitle2);
                             else
                                 thirdTitle2.Text = splited[1];
                         }
